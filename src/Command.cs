@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.IO;
+using Coding4Fun.Kinect.Wpf;
 namespace MiraRix
 {
     /// <summary>

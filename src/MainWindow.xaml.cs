@@ -9,8 +9,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using Microsoft.Kinect;
 using Coding4Fun.Kinect.Wpf;
-using Microsoft.Speech.AudioFormat;
-using Microsoft.Speech.Recognition;
 
 
 namespace MiraRix

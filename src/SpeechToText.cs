@@ -53,6 +53,12 @@ namespace MiraRix
             this.RecognitionEngine.RecognizeAsync(RecognizeMode.Multiple);
         }
 
+        public void stop()
+        {
+            // ends the recognition that start() began, without waiting for the current utterance
+            this.RecognitionEngine.RecognizeAsyncCancel();
+        }
+
         private void RecognitionEngine_SpeechDetected(object sender, SpeechDetectedEventArgs e)
         {
             // Seconds is only the seconds component of the position, so 1 minute 5 seconds shows
