@@ -53,7 +53,7 @@ namespace Microsoft.Kinect
 
         public int FrameHeight
         {
-            get { return widthOf(format) * 3 / 4; }
+            get { return heightOf(format); }
         }
 
         public int FramePixelDataLength
@@ -75,6 +75,11 @@ namespace Microsoft.Kinect
         internal static int widthOf(DepthImageFormat format)
         {
             return format == DepthImageFormat.Resolution320x240Fps30 ? 320 : 640;
+        }
+
+        internal static int heightOf(DepthImageFormat format)
+        {
+            return widthOf(format) * 3 / 4;
         }
 
         internal DepthImageFrame openFrame()

@@ -20,9 +20,6 @@ namespace Microsoft.Kinect
         // ticks every 33 ms while the sensor runs; null while it is stopped
         private Timer timer;
 
-        // the context of the thread that called Start, which the events are raised through
-        private SynchronizationContext context;
-
         private KinectSensor()
         {
             ColorStream = new ColorImageStream();
@@ -61,7 +58,8 @@ namespace Microsoft.Kinect
         {
             if (timer != null)
                 return;
-            context = SynchronizationContext.Current ?? new SynchronizationContext();
+            // the events are raised through the context of the thread that called Start
+            SynchronizationContext context = SynchronizationContext.Current ?? new SynchronizationContext();
             timer = new Timer(state => context.Post(raiseFrames, null), null, 0, 33);
         }
 

@@ -84,7 +84,7 @@ namespace Microsoft.Kinect
             float focal = width * focalPerWidth;
             DepthImagePoint point = new DepthImagePoint();
             point.X = (int)(width / 2 + focal * skeletonPoint.X / skeletonPoint.Z);
-            point.Y = (int)(width * 3 / 8 - focal * skeletonPoint.Y / skeletonPoint.Z);
+            point.Y = (int)(DepthImageStream.heightOf(depthImageFormat) / 2 - focal * skeletonPoint.Y / skeletonPoint.Z);
             point.Depth = (int)(skeletonPoint.Z * 1000);
             return point;
         }
@@ -96,7 +96,7 @@ namespace Microsoft.Kinect
             int depthWidth = DepthImageStream.widthOf(depthImageFormat);
             ColorImagePoint point = new ColorImagePoint();
             point.X = depthPoint.X * 640 / depthWidth;
-            point.Y = depthPoint.Y * 640 / depthWidth;
+            point.Y = depthPoint.Y * 480 / DepthImageStream.heightOf(depthImageFormat);
             return point;
         }
     }
