@@ -57,8 +57,9 @@ namespace MiraRix
                     BitmapSource capture = (BitmapSource)main.image2.Source;
                     // 캡처할 이미지 저장 위치 (경로 + 이름)
                     string savePath = "";
-                    // Parts are joined unpadded, e.g. day 45 at 9:05:07 gives "45957.jpeg".
-                    savePath = "D:\\" + DateTime.Today.DayOfYear + DateTime.Now.Hour + DateTime.Now.Minute + DateTime.Now.Second + ".jpeg";
+                    // Padded date and time to the millisecond, e.g. 14 Feb 2026 at 9:05:07.250 gives
+                    // "20260214090507250.jpeg".
+                    savePath = "D:\\" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpeg";
                     capture.Save(savePath, Coding4Fun.Kinect.Wpf.ImageFormat.Jpeg); // Save는 기본 확장프로그램을 제공
                     flag1 = true;
                     main.image3.Source = new BitmapImage(new Uri(savePath)); //경로 변환.
@@ -87,7 +88,7 @@ namespace MiraRix
         public void save()
         {
             #region 윈폼 그림판 저장 기능을 pngbitmap으로 변환 코드(에러수정 완료)
-            string savePath = "D:\\" + DateTime.Today.DayOfYear + DateTime.Now.Hour + DateTime.Now.Minute + DateTime.Now.Second + ".jpeg";
+            string savePath = "D:\\" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".png";
             string outputFile = ".png";
             string saveFile = "image (.png)|*.png";
 

@@ -132,7 +132,7 @@ namespace MiraRix
             brush = new brushes();
             brush.line2 = new System.Windows.Shapes.Line();
             brush.line2.Stroke = System.Windows.Media.Brushes.Black;
-            brush.size = 1;
+            brush.size = 2;
 
             // bellow are the brushes for colors...
             red = new brushes();
@@ -173,8 +173,8 @@ namespace MiraRix
             //bellow are the brushes with differents size of strokes
             up = new brushes();
             up.line2 = new System.Windows.Shapes.Line();
-            // These take the stroke and size brush has at this moment, which are Black and 1. So
-            // up is always size 2, down is always size 0 and self is always size 1. Later changes
+            // These take the stroke and size brush has at this moment, which are Black and 2. So
+            // up is always size 3, down is always size 1 and self is always size 2. Later changes
             // to brush do not reach them.
             up.line2.Stroke = brush.line2.Stroke;
             up.size = brush.size + 1;
@@ -566,10 +566,10 @@ namespace MiraRix
                                 pro=pro+2;
                                 main.progressBar1.Value = pro;
                                 flag_firstPoint = true;
-                                // This is an exact match, so it fires after 50 frames only when
-                                // pro was even on entry. The final else below sets pro back to 0
-                                // whenever the hand is outside every area.
-                                if (pro == 100)
+                                // It fires after about 50 frames, whether pro was even or odd on
+                                // entry. The final else below sets pro back to 0 whenever the hand
+                                // is outside every area.
+                                if (pro >= 100)
                                 {
                                     main.progressBar1.Value = 0;
                                     pro = 0;
@@ -665,7 +665,7 @@ namespace MiraRix
                                         index = (color_right.X - 1163) / 50;
                                         main.Combo.SelectedIndex = index;
 
-                                        if (pro == 100)
+                                        if (pro >= 100)
                                         {
                                             if (main.Combo.IsDropDownOpen)
                                             {

@@ -127,7 +127,6 @@ namespace MiraRix
                         JitterRadius = 0.4f,
                         MaxDeviationRadius = 0.5f };
                     _sensor.SkeletonStream.Enable(parameters);
-                    _sensor.SkeletonStream.Enable();
                     // The runtime, not this code, chooses which skeletons get full tracking.
                     _sensor.SkeletonStream.AppChoosesSkeletons = false;
                     zaxis = 0;

@@ -115,8 +115,8 @@ namespace MiraRix
         /// <summary>
         /// Runs after both a full and a cancelled run. delay false blocks runWorker until the timer
         /// ticks. The hand with more recorded phases decides. Exactly two phases, with phase 1
-        /// (right) or 4 (left) first, count as a swipe. Equal counts, including none, leave the
-        /// text unchanged.
+        /// (right) or 4 (left) first, count as a swipe. Equal counts, including none, and a run
+        /// that stopWorker cancelled leave the text unchanged.
         /// </summary>
         void mWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -127,7 +127,7 @@ namespace MiraRix
             
             //Progress가 1%~ 99%가 모두 수행되면 MainWindow에도 결과를 표시하며, 배경화면을 변환하는 method 수행.
 
-			if (finalGestureL.Count < finalGestureR.Count)
+			if (!mWorker.CancellationPending && finalGestureL.Count < finalGestureR.Count)
             {
 
 				// Only ints are ever added to the lists, so this conversion does not yield null.
@@ -152,7 +152,7 @@ namespace MiraRix
 					main.textBlock4.Text = "not completed";
 				}
             }
-			else if (finalGestureL.Count > finalGestureR.Count)
+			else if (!mWorker.CancellationPending && finalGestureL.Count > finalGestureR.Count)
 			{
 				int[] array = new int[2];
 
@@ -182,12 +182,14 @@ namespace MiraRix
         void mWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             //Progress 증가표시
-            main.progressBar2.Value = e.ProgressPercentage;
+            // Reports that arrive after stopWorker reset the bar are dropped.
+            if (!mWorker.CancellationPending)
+                main.progressBar2.Value = e.ProgressPercentage;
         }
 
         /// <summary>
-        /// Runs on a worker thread. It ends early with Cancel set once setCollision(false) has been
-        /// called.
+        /// Runs on a worker thread. It ends early with Cancel set once setCollision(false) or
+        /// stopWorker has been called.
         /// </summary>
         void mWorker_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -197,7 +199,7 @@ namespace MiraRix
                 mWorker.ReportProgress(i);
                 System.Threading.Thread.Sleep(20);
 				checkSwipeGesture(); //스와이핑 체크 및 방향별로 리스트에 저장.
-                if (collision == false)
+                if (collision == false || mWorker.CancellationPending)
                 {
                     e.Cancel = true;
                     return;
