@@ -77,18 +77,18 @@ namespace MiraRix
 
             String p = AbsolutePath;
 
-            // Add in the subfolders that come from the sample data. A missing folder gives none,
-            // so My Pictures below is used.
+            // A missing folder gives no picture, so My Pictures below is used.
             if (Directory.Exists(p))
             {
+                // Add in the subfolders that come from the sample data.
                 result.AddRange(Directory.GetFiles(p, "*.jpg", SearchOption.AllDirectories));
-            }
 
-            // PNG files are searched only when no JPG was found, so a folder with both yields only
-            // the JPGs.
-            if (result.Count == 0 && Directory.Exists(p))
-            {
-                result.AddRange(Directory.GetFiles(p, "*.png", SearchOption.AllDirectories));
+                // PNG files are searched only when no JPG was found, so a folder with both yields
+                // only the JPGs.
+                if (result.Count == 0)
+                {
+                    result.AddRange(Directory.GetFiles(p, "*.png", SearchOption.AllDirectories));
+                }
             }
 
             // My Pictures is used only when the local folder gives no picture.
