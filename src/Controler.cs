@@ -235,46 +235,46 @@ namespace MiraRix
 
             //bellow are the images for the buttons used to check gesture, add gesture, capture, voice and gallery...
             checkGestureOn = new System.Windows.Media.ImageBrush();
-            checkGestureOn.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"pack://application:,,,/NewFolder1/gesture2.jpg"));
+            checkGestureOn.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"pack://application:,,,/gesture2.jpg"));
 
             checkGestureOff = new System.Windows.Media.ImageBrush();
-            checkGestureOff.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/gesture1.jpg"));
+            checkGestureOff.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/gesture1.jpg"));
 
             addGesture = new System.Windows.Media.ImageBrush();
-            addGesture.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/Add1.jpg"));
+            addGesture.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/Add1.jpg"));
 
             addGestureSaving = new System.Windows.Media.ImageBrush();
-            addGestureSaving.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/Add2.jpg"));
+            addGestureSaving.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/Add2.jpg"));
 
             captureImageOn = new System.Windows.Media.ImageBrush();
-            captureImageOn.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/Cam2.jpg"));
+            captureImageOn.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/Cam2.jpg"));
 
             captureImageOff = new System.Windows.Media.ImageBrush();
-            captureImageOff.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/Cam1.jpg"));
+            captureImageOff.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/Cam1.jpg"));
 
             voiceOn = new System.Windows.Media.ImageBrush();
-            voiceOn.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/voice1.jpg"));
+            voiceOn.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/voice1.jpg"));
 
             voiceOff = new System.Windows.Media.ImageBrush();
-            voiceOff.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/voice2.jpg"));
+            voiceOff.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/voice2.jpg"));
 
             galleryOff = new System.Windows.Media.ImageBrush();
-            galleryOff.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/galleryOff.jpg"));
+            galleryOff.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/galleryOff.jpg"));
 
             galleryOn = new System.Windows.Media.ImageBrush();
-            galleryOn.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/galleryOn.jpg"));
+            galleryOn.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/galleryOn.jpg"));
 
             swipeIcon = new System.Windows.Media.ImageBrush();
-            swipeIcon.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/swipeGesture1.jpg"));
+            swipeIcon.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/swipeGesture1.jpg"));
 
             swipeIconR = new System.Windows.Media.ImageBrush();
-            swipeIconR.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/swipeGesture2.jpg"));
+            swipeIconR.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/swipeGesture2.jpg"));
 
             swipeIconRL = new System.Windows.Media.ImageBrush();
-            swipeIconRL.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/swipeGesture3.jpg"));
+            swipeIconRL.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/swipeGesture3.jpg"));
 
             swipeIconL = new System.Windows.Media.ImageBrush();
-            swipeIconL.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/NewFolder1/swipeGesture4.jpg"));
+            swipeIconL.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/swipeGesture4.jpg"));
             
             command = new Command(main);
         }
