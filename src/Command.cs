@@ -15,16 +15,16 @@ namespace MiraRix
 		private MainWindow main;
 	
 
-        private Boolean flag1;
+        private Boolean previewStarted;
 
-        private int x;
+        private int progress;
 
         public Command(MainWindow main)
         {
 			
             this.main = main;
-            flag1 = false;
-            x = 0;
+            previewStarted = false;
+            progress = 0;
            
 
         }
@@ -33,38 +33,37 @@ namespace MiraRix
 		
         /// <summary>
         /// The first call shows the live view2 feed in image2 and returns. Each later call adds one
-        /// to the progress bar; the 100th saves a JPEG, shows it in image3 and returns true. flag1
-        /// stays true, so later captures go straight to counting.
+        /// to the progress bar; the 100th saves a JPEG, shows it in image3 and returns true.
+        /// previewStarted stays true, so later captures go straight to counting.
         /// </summary>
         public bool Capture()
         {
 
    
-            if (flag1 == false)
+            if (previewStarted == false)
             {
                  main.image2.Source = main.view2;
                  main.image2.Visibility = Visibility.Visible;
-                 flag1 = true;
+                 previewStarted = true;
                  return false; // 캡처를 안해도 아무일 없음.
             }
             else
             {
-                x++;
-                main.progressBar1.Value = x;
-                if (x == 100)
+                progress++;
+                main.progressBar1.Value = progress;
+                if (progress == 100)
                 {
                     //BitmapImage 캡처 소스 
                     BitmapSource capture = (BitmapSource)main.image2.Source;
                     // 캡처할 이미지 저장 위치 (경로 + 이름)
-                    string savePath = "";
                     // Padded date and time to the millisecond, e.g. 14 Feb 2026 at 9:05:07.250 gives
                     // "20260214090507250.jpeg".
-                    savePath = "D:\\" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpeg";
+                    string savePath = "D:\\" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".jpeg";
                     capture.Save(savePath, Coding4Fun.Kinect.Wpf.ImageFormat.Jpeg); // Save는 기본 확장프로그램을 제공
-                    flag1 = true;
+                    previewStarted = true;
                     main.image3.Source = new BitmapImage(new Uri(savePath)); //경로 변환.
                     main.image2.Visibility = Visibility.Hidden;
-                    x = 0;
+                    progress = 0;
                     main.progressBar1.Value = 0;
                     return true;
                 }
@@ -89,8 +88,6 @@ namespace MiraRix
         {
             #region 윈폼 그림판 저장 기능을 pngbitmap으로 변환 코드(에러수정 완료)
             string savePath = "D:\\" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".png";
-            string outputFile = ".png";
-            string saveFile = "image (.png)|*.png";
 
             PngBitmapEncoder encoder = new PngBitmapEncoder();
 			RenderTargetBitmap bmp = new RenderTargetBitmap((int)main.ink.ActualWidth, (int)main.ink.ActualHeight, 96, 96, PixelFormats.Pbgra32);
