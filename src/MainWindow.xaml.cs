@@ -35,7 +35,7 @@ namespace MiraRix
         public DepthImagePoint rightShoulder;
         public DepthImagePoint head;       
         public DepthImagePoint leftElbow;
-        public DepthImagePoint Elbow;
+        public DepthImagePoint rightElbow;
         //============================
 
         //variables for noise
@@ -113,8 +113,6 @@ namespace MiraRix
                     // getCameraPoint maps into.
                     view2 = new WriteableBitmap(_sensor.ColorStream.FrameWidth, _sensor.ColorStream.FrameHeight, 96, 96, PixelFormats.Bgr32, null);
 
-                    colorPixels = new byte[_sensor.DepthStream.FramePixelDataLength * 4];
-                    
                     image1.Source = colorBitmap;
                     _sensor.DepthFrameReady += new EventHandler<DepthImageFrameReadyEventArgs>(_sensor_DepthFrameReady);
                     #endregion
@@ -160,7 +158,6 @@ namespace MiraRix
                 byte[] picturePhoto = new byte[frame.PixelDataLength];
                 frame.CopyPixelDataTo(picturePhoto);
 
-                int stride = frame.Width * 4;
                 // Row stride is width × 4 bytes for Bgr32, e.g. 640 × 4 = 2,560.
                 view2.WritePixels(new Int32Rect(0, 0, view2.PixelWidth, view2.PixelHeight), picturePhoto, view2.PixelWidth * 4, 0);
                 
@@ -187,7 +184,6 @@ namespace MiraRix
               
                 else
                 {
-                    int trackid = -1;
                     double leastDistance = Double.MaxValue;
 
                     foreach (Skeleton sd in skel)
@@ -205,7 +201,6 @@ namespace MiraRix
 
                                 if (distance < leastDistance)
                                 {
-                                    trackid = sd.TrackingId;
                                     leastDistance = distance;
                                     first = sd;
                                   
@@ -321,11 +316,8 @@ namespace MiraRix
                 leftElbow = _sensor.CoordinateMapper.MapSkeletonPointToDepthPoint(first.Joints[JointType.ElbowLeft].Position, DepthImageFormat.Resolution320x240Fps30);
 
                 ColorImagePoint ri = _sensor.CoordinateMapper.MapDepthPointToColorPoint(DepthImageFormat.Resolution320x240Fps30, right, ColorImageFormat.RgbResolution640x480Fps30); //right hand
-                Elbow = _sensor.CoordinateMapper.MapSkeletonPointToDepthPoint(first.Joints[JointType.ElbowRight].Position, DepthImageFormat.Resolution320x240Fps30);// Right Elbow
-                ColorImagePoint re = _sensor.CoordinateMapper.MapDepthPointToColorPoint(DepthImageFormat.Resolution320x240Fps30, Elbow, ColorImageFormat.RgbResolution640x480Fps30);
-
-
-                ColorImagePoint leftElbowColor = _sensor.CoordinateMapper.MapDepthPointToColorPoint(DepthImageFormat.Resolution320x240Fps30, Elbow, ColorImageFormat.RgbResolution640x480Fps30);
+                rightElbow = _sensor.CoordinateMapper.MapSkeletonPointToDepthPoint(first.Joints[JointType.ElbowRight].Position, DepthImageFormat.Resolution320x240Fps30);
+                ColorImagePoint re = _sensor.CoordinateMapper.MapDepthPointToColorPoint(DepthImageFormat.Resolution320x240Fps30, rightElbow, ColorImageFormat.RgbResolution640x480Fps30);
 
 				// Coding4Fun scaling maps about ±0.3 m of hand travel onto the 1280x720 window.
 				Joint scaledRight = first.Joints[JointType.HandRight].ScaleTo(1280, 720, .3f, .3f);
@@ -340,13 +332,13 @@ namespace MiraRix
                 // outside, it is tested against the controls.
                 if (ri.X < 1138 && ri.Y > 9 && ri.Y < 500 )
                 {
-                    cont.Draw(right, ri, re, Elbow); // Draw code
+                    cont.Draw(right, ri, re, rightElbow); // Draw code
                     
                     
                 }
                 else
                 {
-                    collision = cont.check(ri, re, right, Elbow); // 하나의 이벤트로 한다.
+                    collision = cont.check(ri, re, right, rightElbow); // 하나의 이벤트로 한다.
                 }
                
 			}
