@@ -131,7 +131,7 @@ namespace MiraRix
             {
 
 				// Only ints are ever added to the lists, so this conversion does not yield null.
-				int[] array = (object)finalGestureR.ToArray(typeof(int)) as int[];
+				int[] array = finalGestureR.ToArray(typeof(int)) as int[];
 				if (finalGestureR.Count == 2)
 				{
 					if (array[0]== 1)
@@ -154,9 +154,7 @@ namespace MiraRix
             }
 			else if (!mWorker.CancellationPending && finalGestureL.Count > finalGestureR.Count)
 			{
-				int[] array = new int[2];
-
-				array = (object)finalGestureL.ToArray(typeof(int)) as int[];
+				int[] array = finalGestureL.ToArray(typeof(int)) as int[];
 				if (finalGestureL.Count == 2)
 				{
 					if (array[0] == 4)
