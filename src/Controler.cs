@@ -347,7 +347,7 @@ namespace MiraRix
             if (flag_voiceCommand)
             {
 
-                voice.init_voicRecognition();
+                voice.init_voiceRecognition();
                 voice.start_voiceRecognition();
                 pro = 0;
                 main.progressBar1.Value = 0;

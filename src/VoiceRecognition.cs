@@ -17,7 +17,7 @@ namespace MiraRix
             this.main = main;
         }
 
-        public void init_voicRecognition()
+        public void init_voiceRecognition()
         {
             speech = new SpeechToText(main);
         }
