@@ -75,19 +75,17 @@ namespace MiraRix
             //Yield your code on top of this grandpa directory  
             String AbsolutePath = grandPaDirPath + Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, @"\images");
 
-            String p = AbsolutePath;
-
             // A missing folder gives no picture, so My Pictures below is used.
-            if (Directory.Exists(p))
+            if (Directory.Exists(AbsolutePath))
             {
                 // Add in the subfolders that come from the sample data.
-                result.AddRange(Directory.GetFiles(p, "*.jpg", SearchOption.AllDirectories));
+                result.AddRange(Directory.GetFiles(AbsolutePath, "*.jpg", SearchOption.AllDirectories));
 
                 // PNG files are searched only when no JPG was found, so a folder with both yields
                 // only the JPGs.
                 if (result.Count == 0)
                 {
-                    result.AddRange(Directory.GetFiles(p, "*.png", SearchOption.AllDirectories));
+                    result.AddRange(Directory.GetFiles(AbsolutePath, "*.png", SearchOption.AllDirectories));
                 }
             }
 
