@@ -100,11 +100,6 @@ namespace Microsoft.Kinect
             enabled = true;
         }
 
-        public void Enable()
-        {
-            enabled = true;
-        }
-
         internal SkeletonFrame openFrame()
         {
             return enabled ? new SkeletonFrame() : null;
@@ -124,11 +119,8 @@ namespace Microsoft.Kinect
     {
         internal ColorImageFrame(int width, int height)
         {
-            Width = width;
             PixelDataLength = width * height * 4;
         }
-
-        public int Width { get; private set; }
 
         // Bgr32: four bytes a pixel
         public int PixelDataLength { get; private set; }

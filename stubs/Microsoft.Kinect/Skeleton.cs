@@ -49,7 +49,6 @@ namespace Microsoft.Kinect
         }
 
         public SkeletonTrackingState TrackingState { get; private set; }
-        public int TrackingId { get; private set; }
         public SkeletonPoint Position { get; private set; }
         public JointCollection Joints { get; private set; }
     }
